@@ -1,0 +1,7 @@
+namespace Telrovik.DataModels.Controlling.Finanzcontrolling
+{
+    public interface IStornobuchung
+    {
+        Buchung Storniert { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.DataModels.Controlling.Umlage
+{
+    public interface IHasVerteilungsschlüssel<T> : IHasVerteilungsschlüssel where T : Verteilungsschlüssel
+    {
+        T Verteilungsschlüssel { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Telrovik.DataModels.Permission
+{
+    public enum ExtendedPermission
+    {
+        None,
+        Vollzugriff,
+        ErweiterterZugriff
+    }
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Telrovik.DataModels.Permission
+{
+    public enum PermissionAccess
+    {
+        Read,
+        Write,
+        Deny,
+    }
+
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Telrovik.DataModels.Rechnung
+{
+    public interface IHasTags
+    {
+        HashSet<Tag> Tags { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.DataModels.Permission
+{
+	public interface IAccessListItem
+	{
+		IPrincipal Principal { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.DataModels.Business
+{
+    public interface IBusinessBaseBebuchbar
+    {
+        IBusinessBaseSumme Parent { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Telrovik.DataModels.Controlling
+{
+    public enum BasisType
+    {
+        Plan = 0,
+        Forecast = 1,
+        Ist = 2,
+    }
+}

@@ -1,0 +1,10 @@
+using System.ComponentModel.Composition;
+using Telrovik.DataModels.Base;
+
+namespace Telrovik.DataModels.Rechnung
+{
+    public class Startbeziehung : PrüfungsbeziehungBase, IHasTarget
+    {
+
+    }
+}
