@@ -6,7 +6,7 @@ using System.Linq.Expressions;
 
 namespace Telrovik.DataModels.Business
 {
-    internal class BusinessBaseObjectPermissionHandler<T> : IAccessControlListPermissionHandler<T>
+    internal class BusinessBaseObjectPermissionHandler<T> : IEntityPermissionHandler<T>, IAccessControlListPermissionHandler<T>
         where T : BusinessBaseObject, IBusinessBaseBebuchbar, IAccessListControlled
     {
         public bool CanCreate(Person person)

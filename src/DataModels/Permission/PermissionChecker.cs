@@ -203,7 +203,7 @@ namespace Telrovik.DataModels.Controlling.Common
             if (acl == null)
                 return false;
 
-            var mk = (obj is Kostenart) ? ExtendedPermission.Vollzugriff : ExtendedPermission.ManageCostCenter;
+            var mk = (obj is Kostenart) ? ExtendedPermission.Vollzugriff : ExtendedPermission.ErweiterterZugriff;
             var pVollzugriff = acl.Persons != null
                 && acl.Persons.Any(p => p.PrincipalId == person.Id && p.ExtendedPermissions.HasFlag(mk));
             var gVollzugriff = acl.Groups != null

@@ -152,7 +152,7 @@ namespace Telrovik.DataModels.Rechnung
             // KostenartId
             if (Kostenart != null)
             {
-                if (Kostenart.Rechnungseingang != RechnungStatus.Angelegt)
+                if (Kostenart.Rechnungseingang != RechnungType.Aktiv)
                     yield return new System.ComponentModel.DataAnnotations.ValidationResult(string.Format("Die Kostenart {0} ist nicht für den Rechnungseingang aktiv.", Kostenart), new[] { "Kostenart" });
 
                 // Incident 58485 - Artikelplanung
@@ -161,7 +161,7 @@ namespace Telrovik.DataModels.Rechnung
 
                 if (Kostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Erforderlich && Kostenträger == null)
                     yield return new System.ComponentModel.DataAnnotations.ValidationResult("Für die Kostenart ist ein Kostenträger erforderlich.", new[] { "Kostenträger" });
-                else if (Kostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Ausgeschlossen && Kostenträger != null)
+                else if (Kostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Keine && Kostenträger != null)
                     yield return new System.ComponentModel.DataAnnotations.ValidationResult("Für die Kostenart darf kein Kostenträger angegeben sein.", new[] { "Kostenträger" });
             }
             

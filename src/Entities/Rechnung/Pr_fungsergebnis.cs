@@ -2,7 +2,6 @@ using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 using System.ComponentModel.DataAnnotations;
 using Telrovik.DataModels.Base;
-using Telrovik.DataModels.Workflow;
 using System;
 using System.Data.Entity;
 using System.Data.Entity.ModelConfiguration;

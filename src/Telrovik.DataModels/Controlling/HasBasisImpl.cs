@@ -1,7 +1,6 @@
 using DelegateDecompiler;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.Shared;
-using Telrovik.Shared.Helper;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -7,7 +7,6 @@ using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.EntityFramework;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 

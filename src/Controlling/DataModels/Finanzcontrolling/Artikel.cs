@@ -6,7 +6,7 @@ using Telrovik.DataModels.Interfaces;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Telrovik.Utils;
 
 using System.ComponentModel.DataAnnotations.Schema;

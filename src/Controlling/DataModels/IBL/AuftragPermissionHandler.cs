@@ -4,7 +4,7 @@ using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 
 namespace Telrovik.DataModels.Controlling.IBL {
     internal class AuftragPermissionHandler : EntityPermissionHandler<Auftrag> {

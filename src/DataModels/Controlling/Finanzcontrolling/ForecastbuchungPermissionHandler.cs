@@ -1,6 +1,6 @@
 using System;
 using Telrovik.DataModels.Staff;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Telrovik.Utils.Settings;
 
 

@@ -2,7 +2,7 @@ using System;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using System.Linq.Expressions;
 
 

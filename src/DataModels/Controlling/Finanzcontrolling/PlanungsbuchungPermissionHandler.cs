@@ -1,7 +1,7 @@
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Telrovik.Utils.Settings;
 
 

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Permission;
-using Telrovik.DataModels.Reports;
 using Telrovik.DataModels.Staff;
 using Telrovik.Shared;
 using Telrovik.DataModels.Attributes;

@@ -7,7 +7,7 @@ using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.DataModels.Staff;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 
 namespace Telrovik.DataModels.Rechnung
 {

@@ -15,8 +15,8 @@ namespace Telrovik.DataModels.Rechnung
 
         public override IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            if (RequireObjectPermissions && AufteilungScope == AufteilungScope.Alle ||
-                !RequireObjectPermissions && AufteilungScope != AufteilungScope.Alle)
+            if (RequireObjectPermissions && AufteilungScope == AufteilungScope.All ||
+                !RequireObjectPermissions && AufteilungScope != AufteilungScope.All)
             {
                 yield return new ValidationResult(
                     "Die Kombination aus Objektberechtigung und Aufteilungsberechtigung ist unplausibel.",

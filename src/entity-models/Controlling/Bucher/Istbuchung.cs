@@ -1,13 +1,10 @@
 using Telrovik.DataModels.Attachment;
 using Telrovik.DataModels.Controlling.IBL;
-using Telrovik.DataModels.EntityFramework;
-using Telrovik.DataModels.Extensions;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Rechnung;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using IBLLinking = Telrovik.DataModels.Rechnung.IBLLinking;
 
 namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 {

@@ -1,5 +1,4 @@
 using Telrovik.DataModels.Controlling.IBL;
-using Telrovik.DataModels.Controlling.Planung;
 using Telrovik.DataModels.Permission;
 
 namespace Telrovik.DataModels.Controlling.Finanzcontrolling

@@ -1,6 +1,5 @@
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.EntityFramework;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 using System;

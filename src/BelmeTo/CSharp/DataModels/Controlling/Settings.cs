@@ -1,5 +1,4 @@
 using Telrovik.DataModels.Staff;
-using Telrovik.Resources;
 using Telrovik.Utils.Settings;
 
 using System;

@@ -4,7 +4,7 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 {
     public enum Steuertyp
     {
-        None,
+        NichtSteuerbar,
         Netto,
         Brutto,
         NettoVSt,

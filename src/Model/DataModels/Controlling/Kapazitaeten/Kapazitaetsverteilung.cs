@@ -181,7 +181,7 @@ namespace Telrovik.DataModels.Controlling.Kapazitäten
         public bool IsWritable(Kostenstellenkapazität entity, Person person)
         {
             var systemYear = SettingsProvider<Settings>.Default.SystemDate.Year;
-            if (entity.BasisType == BasisType.Soll)
+            if (entity.BasisType == BasisType.Plan)
             {
                 if (entity.BasisYear <= systemYear)
                 {
@@ -191,7 +191,7 @@ namespace Telrovik.DataModels.Controlling.Kapazitäten
             }
 
 
-            if (entity.BasisType != BasisType.Soll)
+            if (entity.BasisType != BasisType.Plan)
             {
                 if (entity.BasisYear != systemYear)
                 {

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using Telrovik.DataModels.Business;
-using Telrovik.DataModels.Controlling.Berechtigung;
-using Telrovik.DataModels.Controlling.Planung;
 using Telrovik.DataModels.Staff;
 using DelegateDecompiler;
 using Telrovik.DataModels.Base;

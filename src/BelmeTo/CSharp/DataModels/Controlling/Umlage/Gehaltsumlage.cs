@@ -1,5 +1,4 @@
 using Telrovik.DataModels.Business;
-using Telrovik.Resources;
 using Telrovik.Utils;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

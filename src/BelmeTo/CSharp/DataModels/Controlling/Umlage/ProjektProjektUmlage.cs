@@ -1,6 +1,5 @@
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.Resources;
 using Telrovik.Utils;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
