@@ -49,7 +49,7 @@ namespace Telrovik.DataModels.Permission
 				       !DeniedExtendedPermissions.HasFlag(extendedPermission) &&
 				       // Berechtigung direkt vergeben oder in einer Gruppe für die der Benutzer berechtigt ist
 				       (ExtendedPermissions.HasFlag(extendedPermission) ||
-				        AccessControlList.Groups.Any(g => g.Intermediates.Any(i => i.ExtendedPermissions.HasFlag(extendedPermission)))));
+				        AccessControlList.Groups.Any(g => g.Intermediates.Any(i => i.PersonId == PrincipalId && i.ExtendedPermissions.HasFlag(extendedPermission)))));
 		}
 
 		public override bool Equals(object obj)
