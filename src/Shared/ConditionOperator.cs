@@ -1,0 +1,10 @@
+namespace Telrovik.Shared
+{
+    public enum ConditionOperator
+    {
+        IsTrue,
+        IsFalse,
+        Empty,
+        NotEmpty
+    }
+}
