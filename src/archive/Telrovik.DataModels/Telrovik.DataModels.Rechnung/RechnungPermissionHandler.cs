@@ -38,7 +38,8 @@ namespace Telrovik.DataModels.Rechnung
             return source.All(a => IsAufteilungPermissioned(a, person));
         }
 
-        public static bool IsAufteilungPermissioned(Telrovik.DataModels.Rechnung.Aufteilung aufteilung, Staff.Person person)
+        public static bool IsAufteilungPermissioned<T>(T aufteilung, Staff.Person person)
+            where T : Base.Minimal, IHasKostenart, IHasKostenstelle, IHasKostenträger, IHasProjekt
         {
             if (PermissionChecker.IsAnyDenied(aufteilung, person))
             {

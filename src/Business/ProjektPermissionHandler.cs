@@ -1,0 +1,6 @@
+namespace Telrovik.DataModels.Business
+{
+    internal class ProjektPermissionHandler : BusinessBaseObjectPermissionHandler<Projekt>
+    {
+    }
+}
