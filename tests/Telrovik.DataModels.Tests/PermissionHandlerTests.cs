@@ -27,6 +27,7 @@ namespace Telrovik.DataModels.Tests
 
             Assert.True(handler.CanCreate(planer));
             Assert.True(buchung.IsWritable(planer));
+            Assert.False(Fixtures.Buchung<Planbuchung>(Fixtures.Person(2), Fixtures.SystemYear + 1).IsWritable(planer));
             Assert.False(handler.CanCreate(ohneFunktion));
             Assert.False(buchung.IsWritable(ohneFunktion));
         }

@@ -1,8 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using System.Data.Entity;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Common;
@@ -23,6 +24,10 @@ namespace Telrovik.DataModels.Tests
             var person = Fixtures.Person(7);
             var erlaubt = Fixtures.Buchung<Planbuchung>(person, 2030);
             var fremd = Fixtures.Buchung<Planbuchung>(Fixtures.Person(8), 2030);
+            var verweigert = Fixtures.Buchung<Planbuchung>(
+                Fixtures.Kostenstelle(Fixtures.Acl(Fixtures.Entry(person, PermissionAccess.Deny))),
+                Fixtures.Kostenart(Fixtures.Acl(Fixtures.Entry(person, rights: ExtendedPermission.Vollzugriff))),
+                2030);
             var handler = (IEntityPermissionHandler<Planbuchung>)Datenserver.CreatePermissionHandler(typeof(Planbuchung));
             var predicate = handler.GetRequiredPredicate(person);
             using var context = Datenserver.CreateContext();
@@ -34,9 +39,8 @@ namespace Telrovik.DataModels.Tests
             Assert.Contains("[dbo].[AccessListIntermediates]", sql);
             Assert.Contains("@p__linq__0", sql);
             Assert.Contains("[VerantwortlicherId]", select);
-            Assert.Equal(new[] { erlaubt }, new[] { erlaubt, fremd }.AsQueryable().ExtendedWhere(predicate));
-            Assert.True(RechnungPermissionHandler.IsAufteilungPermissioned(erlaubt, person));
-            Assert.False(RechnungPermissionHandler.IsAufteilungPermissioned(fremd, person));
+            Assert.Equal(new[] { erlaubt }, new[] { erlaubt, fremd, verweigert }.AsQueryable().ExtendedWhere(predicate));
+            Assert.Equal(new[] { erlaubt }, new[] { erlaubt, fremd, verweigert }.Where(b => RechnungPermissionHandler.IsAufteilungPermissioned(b, person)));
         }
 
         [Fact]
@@ -50,7 +54,7 @@ namespace Telrovik.DataModels.Tests
             foreach (var entityType in entityTypes)
             {
                 var handler = Datenserver.CreatePermissionHandler(entityType);
-                foreach (var name in new[] { "GetRequiredPredicate", "GetPredicate" })
+                foreach (var name in new[] { nameof(IEntityPermissionHandler<EntityBase>.GetRequiredPredicate), nameof(IEntityPermissionHandler<EntityBase>.GetPredicate) })
                 {
                     var predicate = (LambdaExpression)handler.GetType().GetMethod(name).Invoke(handler, new object[] { admin });
                     if (predicate != null)
@@ -72,8 +76,28 @@ namespace Telrovik.DataModels.Tests
             var ohneKostenstelle = Fixtures.Kostenträger(Fixtures.Acl(Fixtures.Entry(person)));
             var predicate = ((IEntityPermissionHandler<Kostenträger>)Datenserver.CreatePermissionHandler(typeof(Kostenträger))).GetPredicate(person);
 
-            Assert.Equal(new[] { erweitert, verantwortet }, new[] { erweitert, verantwortet, lesend, ohneKostenstelle }.AsQueryable().ExtendedWhere(predicate));
-            Assert.Equal(new[] { erweitert, verantwortet }, new[] { erweitert, verantwortet, lesend, ohneKostenstelle }.Where(predicate.Compile()));
+            var alle = new[] { erweitert, verantwortet, lesend, ohneKostenstelle };
+
+            Assert.Equal<object>(new[] { erweitert, verantwortet }, alle.AsQueryable().ExtendedWhere(predicate), ReferenceEqualityComparer.Instance);
+            Assert.Equal<object>(new[] { erweitert, verantwortet }, alle.Where(predicate.Compile()), ReferenceEqualityComparer.Instance);
+        }
+
+        [Fact]
+        public void SumNodesAreReadableThroughAnUndeniedLiveObjectBelowThem()
+        {
+            var person = Fixtures.Person(1);
+            var kostenstelle = Fixtures.Kostenstelle(Fixtures.Acl(Fixtures.Entry(person)));
+            var verweigert = Fixtures.Kostenstelle(Fixtures.Acl(Fixtures.Entry(person, PermissionAccess.Deny)));
+            var kostenart = Fixtures.Kostenart(Fixtures.Acl(Fixtures.Entry(person)));
+            bool Readable<T>(T node) where T : EntityBase
+                => new[] { node }.AsQueryable().ExtendedWhere(((IEntityPermissionHandler<T>)Datenserver.CreatePermissionHandler(typeof(T))).GetRequiredPredicate(person)).Any();
+
+            Assert.True(Readable(new Geschäftsbereich { AllChildren = [kostenstelle] }));
+            Assert.False(Readable(new Geschäftsbereich { AllChildren = [verweigert] }));
+            Assert.True(Readable(new Geschäftsfeld { AllChildren = [Fixtures.Kostenträger(Fixtures.Acl(Fixtures.Entry(person)))] }));
+            Assert.True(Readable(new Kontengruppe { AllChildren = [kostenart] }));
+            kostenart.DeletedAt = DateTime.Today;
+            Assert.False(Readable(new Kontengruppe { AllChildren = [kostenart] }));
         }
 
         [Fact]
