@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Security;
 using Telrovik.DataModels.Attachment;
 using Telrovik.DataModels.Business;
@@ -32,6 +33,9 @@ namespace Telrovik.DataModels.Tests
             rechnung.ArchiveData = null;
             Assert.Null(rechnung.ArchiveDataSerialized);
             Assert.Null(rechnung.ArchiveData);
+            rechnung.ArchiveData = new Version(1, 0);
+            Assert.Throws<SerializationException>(() => rechnung.ArchiveData);
+            Assert.Throws<SerializationException>(() => new HistoryRecordValue { Value = new Version(1, 0) }.Value);
         }
 
         [Fact]

@@ -180,7 +180,7 @@ namespace Telrovik.DataModels.Rechnung
 				BinaryFormatter result;
 				if ((result = binaryFormatter) == null)
 				{
-					result = (binaryFormatter = new BinaryFormatter());
+					result = (binaryFormatter = new BinaryFormatter { Binder = new StoredValueBinder() });
 				}
 				return result;
 			}

@@ -6,6 +6,7 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Telrovik.DataModels.Historization
 {
@@ -70,7 +71,7 @@ namespace Telrovik.DataModels.Historization
 
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new StoredValueBinder() };
 				memoryStream.Write(value, 0, value.Length);
 				memoryStream.Seek(0, SeekOrigin.Begin);
 				return bf.Deserialize(memoryStream);
@@ -89,6 +90,26 @@ namespace Telrovik.DataModels.Historization
 				return TextualRepresentation;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Lässt beim Lesen gespeicherter Werte nur Typen des Datenmodells, einfache Werte und Listen oder Arrays davon zu.
+	/// </summary>
+	public sealed class StoredValueBinder : SerializationBinder
+	{
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName, false);
+			if (type == null || !IsAllowed(type))
+				throw new SerializationException("Der gespeicherte Typ " + typeName + " ist nicht zugelassen.");
+			return type;
+		}
+
+		private static bool IsAllowed(Type type)
+			=> type.Assembly == typeof(Minimal).Assembly || type.IsPrimitive || type.IsEnum
+			|| type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid)
+			|| type.IsArray && IsAllowed(type.GetElementType())
+			|| type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsAllowed(type.GetGenericArguments()[0]);
 	}
 
 	[AttributeUsage(AttributeTargets.Property)]
