@@ -66,6 +66,7 @@ namespace Telrovik.DataModels.Tests
 
             Assert.Equal((3, 4), Saisonkurve.ShortenFraction(6, 8));
             Assert.Equal((3, 8), Saisonkurve.ShortenFraction(0.375m));
+            Assert.Equal((333333333, 1000000000), Saisonkurve.ShortenFraction(1m / 3));
             Assert.Equal(0.375m, (decimal)new Fraction { Numerator = 3, Divisor = 8 });
             Assert.Empty(Fixtures.Validate(kapazität));
             kapazität.Verteilungen.Add(new Kapazitätsverteilung { Anteil = new Fraction { Numerator = 1, Divisor = 6 } });

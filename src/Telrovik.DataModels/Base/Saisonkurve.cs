@@ -33,10 +33,10 @@ namespace Telrovik.DataModels.Business
 
         public static (int, int) ShortenFraction(decimal value) {
             int divisor = 1;
-            for (; value % 1 != 0; value *= 10) {
+            for (; value % 1 != 0 && divisor <= int.MaxValue / 10 && Math.Abs(value) <= int.MaxValue / 10; value *= 10) {
                 divisor *= 10;
             }
-            return ShortenFraction((int) value, divisor);
+            return ShortenFraction((int) Math.Round(value), divisor);
         }
         
     }
