@@ -101,6 +101,8 @@ namespace Telrovik.DataModels.Tests
             Assert.True(new Tag { Name = "Eilig" } != new Tag { Name = "Später" });
             Assert.Equal(Aufgabe("Prüfen"), Aufgabe("Prüfen"));
             Assert.NotEqual(Aufgabe("Prüfen"), Aufgabe("Zahlen"));
+            Assert.Equal(Aufgabe("Prüfen"), new Task { Id = 1, VerantwortlicherId = 2, StatusList = new List<TaskStatusListItem>(), Beschreibung = "Prüfen" });
+            Assert.NotEqual(Aufgabe("Prüfen"), new Task { Id = 1, VerantwortlicherId = 2, Beschreibung = "Prüfen" });
             Assert.NotEqual(new Kostenstelle(), new Kostenstelle());
             Assert.Equal(new Kostenstelle { Id = 3 }, new Kostenstelle { Id = 3 });
         }

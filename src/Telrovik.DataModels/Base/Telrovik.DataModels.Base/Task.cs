@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
+using System.Linq;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
@@ -32,7 +33,7 @@ namespace Telrovik.DataModels.Attachment
 
 				return (entry != null) &&
 						this.VerantwortlicherId == entry.VerantwortlicherId &&
-						this.StatusList.Equals(entry.StatusList) &&
+						(this.StatusList == entry.StatusList || this.StatusList != null && entry.StatusList != null && this.StatusList.SequenceEqual(entry.StatusList)) &&
 						this.Fälligkeitsdatum == entry.Fälligkeitsdatum &&
 						this.Beschreibung == entry.Beschreibung;
 			}
