@@ -122,7 +122,7 @@ namespace Telrovik.DataModels.Tests
             var karl = new Person { Vorname = "Karl", Nachname = "Weber", DeletedAt = DateTime.Today };
             var anna = new Person { Vorname = "Anna", Nachname = "Weber" };
             var leitung = new Group { Name = "Leitung", AllParents = new List<Group>() };
-            var team = new Group { Name = "Team", Persons = new List<Person> { anna }, AllParents = new List<Group> { leitung } };
+            var team = new Group { Name = "Team", Persons = new List<Person> { anna, karl }, AllParents = new List<Group> { leitung } };
             leitung.Persons = new List<Person> { erika, karl, anna };
             leitung.AllChildren = new List<Group> { team };
             anna.Groups = new List<Group> { team };
