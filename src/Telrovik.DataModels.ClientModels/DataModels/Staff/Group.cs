@@ -32,7 +32,7 @@ namespace Telrovik.DataModels.Staff
 		public virtual ICollection<Person> Persons { get; set; }
 
 		public IEnumerable<Person> ActualPersons
-			=> Persons?.Where(p => !p.DeletedAt.HasValue).With(AllChildren?.SelectMany(g => g.Persons).Where(p => !p.DeletedAt.HasValue));
+			=> Persons?.With(AllChildren?.SelectMany(g => g.Persons)).Where(p => !p.DeletedAt.HasValue);
 
 		#endregion
 
