@@ -22,9 +22,9 @@ namespace Telrovik.DataModels.Historization
 
 		public bool TryGetValue(string propertyName, out object value)
 		{
-			HistoryRecordValue otherValue = Values.FirstOrDefault(v => v.PropertyName == propertyName);
-			value = otherValue?.Value;
-			return otherValue != null;
+			HistoryRecordValue recordValue = Values.FirstOrDefault(v => v.PropertyName == propertyName);
+			value = recordValue?.Value;
+			return recordValue != null;
 		}
 
 		public int EntityHistoryId { get; set; }

@@ -195,7 +195,7 @@ namespace Telrovik.DataModels.Controlling.Common
         }
 
         /// <summary>
-        /// Evaluates whether or not the given entity and person have a valid relationship to the entity with ManageCostCenter (Vollzugriff for a Kostenart) as permission.
+        /// Evaluates whether or not the given entity and person have a valid relationship to the entity with ErweiterterZugriff (Vollzugriff for a Kostenart) as permission.
         /// </summary>
         private static bool HasVollzugriff(this IAccessListControlled obj, Person person)
         {
@@ -203,11 +203,11 @@ namespace Telrovik.DataModels.Controlling.Common
             if (acl == null)
                 return false;
 
-            var mk = (obj is Kostenart) ? ExtendedPermission.Vollzugriff : ExtendedPermission.ErweiterterZugriff;
+            var requiredPermission = (obj is Kostenart) ? ExtendedPermission.Vollzugriff : ExtendedPermission.ErweiterterZugriff;
             var pVollzugriff = acl.Persons != null
-                && acl.Persons.Any(p => p.PrincipalId == person.Id && p.ExtendedPermissions.HasFlag(mk));
+                && acl.Persons.Any(p => p.PrincipalId == person.Id && p.ExtendedPermissions.HasFlag(requiredPermission));
             var gVollzugriff = acl.Groups != null
-                && acl.Groups.Any(g => g.Intermediates.Any(x => x.PersonId == person.Id && x.ExtendedPermissions.HasFlag(mk)));
+                && acl.Groups.Any(g => g.Intermediates.Any(x => x.PersonId == person.Id && x.ExtendedPermissions.HasFlag(requiredPermission)));
 
             return (pVollzugriff || gVollzugriff);
         }

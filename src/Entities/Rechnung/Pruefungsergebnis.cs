@@ -74,9 +74,9 @@ namespace Telrovik.DataModels.Rechnung
                     {
                         rechnung.PastPrüfungen.Remove(rechnungsprüfungsergebnis.Rechnungsprüfung);                        
                     }
-                    else if (entity is Aufteilungsprüfungsergebnis aufteilungsprüfungsprüfungsergebnis)
+                    else if (entity is Aufteilungsprüfungsergebnis aufteilungsprüfungsergebnis)
                     {
-                        rechnung.PastPrüfungen.Remove(aufteilungsprüfungsprüfungsergebnis.Aufteilungsprüfung);
+                        rechnung.PastPrüfungen.Remove(aufteilungsprüfungsergebnis.Aufteilungsprüfung);
                     }
                 }
             }
@@ -88,9 +88,9 @@ namespace Telrovik.DataModels.Rechnung
             {
                 return rechnungsprüfungsergebnis.Rechnung;
             }
-            else if (entity is Aufteilungsprüfungsergebnis aufteilungsprüfungsprüfungsergebnis)
+            else if (entity is Aufteilungsprüfungsergebnis aufteilungsprüfungsergebnis)
             {
-                return context.Set<Rechnung>().Find(aufteilungsprüfungsprüfungsergebnis.AufteilungRechnungId);
+                return context.Set<Rechnung>().Find(aufteilungsprüfungsergebnis.AufteilungRechnungId);
             }
 
             return null;

@@ -13,11 +13,11 @@ namespace Telrovik.DataModels.Controlling.IBL {
         public override Expression<Func<Auftrag, bool>> GetPredicate(Person person) => null;
 
         public override Expression<Func<Auftrag, bool>> GetRequiredPredicate(Person person) {
-            bool isPelriroPermissioned = person.SatisfiesFunction(ControllingFunctions.ZentralePlanung);
+            bool isZentralePlanungPermissioned = person.SatisfiesFunction(ControllingFunctions.ZentralePlanung);
 
             return e => !(e.Abschlussdatum.HasValue && e.Auftragsart.DeletedAt.HasValue)
                 && !PermissionChecker.IsKostenartDenied(e.Auftragsart, person)
-                && (!e.Auftragsart.Kostenart.ZentralePlanung || isPelriroPermissioned)
+                && (!e.Auftragsart.Kostenart.ZentralePlanung || isZentralePlanungPermissioned)
                 && ((PermissionChecker.HasKostenartVollzugriff(e.Auftragsart, person)
                         && !PermissionChecker.IsKostenstelleDenied(e.Auftragsart, person))
                     || (PermissionChecker.IsKostenartAllowed(e.Auftragsart, person, false)
