@@ -36,7 +36,7 @@ namespace Telrovik.DataModels.Business
 
         public bool? CanEditACL(T entity, Person person, AccessControlList newACL)
         {
-            if (person.SatisfiesFunction(new Shared.Function(3u)))
+            if (person.SatisfiesFunction(Shared.Functions.StammdatenBearbeiten))
             {
                 if (newACL is null)
                     return true;

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 namespace Telrovik.DataModels.Rechnung
 {
     [EntityEventHandler(typeof(PrüfungsergebnisEventHandler))]
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Read, 13u)]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Read, (uint)AccessPermission.Rechnung)]
     public abstract class Prüfungsergebnis : Minimal, IValidatableObject
     {
         /// <summary>

@@ -17,7 +17,7 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 		public override bool IsWritable(Istbuchung entity, Person person)
 		{
 			// Bei diesen Fremdsystemen dürfen nur Abbuchungen für Aufträge aus dem Finanzcontrolling vorgenommen werden.
-			if (entity.Quelle == "IBL-Auftragswesen" || entity.Quelle == "IBL")
+			if (entity.Quelle == Istbuchung.IblAuftragQuelle || entity.Quelle == Istbuchung.IblQuelle)
 			{
 				return person.SatisfiesFunction(ControllingFunctions.Finanzcontrolling)
 						&& PermissionChecker.HasKostenartVollzugriff(entity, person)

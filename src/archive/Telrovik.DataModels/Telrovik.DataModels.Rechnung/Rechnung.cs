@@ -19,7 +19,7 @@ using Telrovik.Utils;
 
 namespace Telrovik.DataModels.Rechnung
 {
-	[RequiredFunction(RequiredFunctionAttribute.AccessType.Read, new uint[] { 13U })]
+	[RequiredFunction(RequiredFunctionAttribute.AccessType.Read, (uint)AccessPermission.Rechnung)]
 	[EntityEventHandler(typeof(RechnungEventHandler))]
 	[PermissionHandler(typeof(RechnungPermissionHandler))]
 	public class Rechnung : EntityBase, IValidatableObject, IHasTags, IKeepsHistory
@@ -65,12 +65,12 @@ namespace Telrovik.DataModels.Rechnung
 
 		[MaxLength(34)]
 		[InternalPaymentOnly(false)]
-		[Index("IX_CombinedIbanBic", Order = 1)]
+		[Index(combinedIbanBicIndexName, Order = 1)]
 		public string IBAN { get; set; }
 
 		[MaxLength(11)]
 		[InternalPaymentOnly(true)]
-		[Index("IX_CombinedIbanBic", Order = 2)]
+		[Index(combinedIbanBicIndexName, Order = 2)]
 		public string BIC { get; set; }
 
 		public bool ExternerZahlungsdienstleister { get; set; }
