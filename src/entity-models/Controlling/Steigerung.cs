@@ -12,7 +12,7 @@ using Telrovik.DataModels.Staff;
 
 namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 {
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 131587u })]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 131587u)]
     [PermissionHandler(typeof(SteigerungPermissionHandler))]
     public class Steigerung : EntityBase, IHasKostenart, IValidatableObject
     {

@@ -11,7 +11,7 @@ using System.Data.Entity.ModelConfiguration;
 
 namespace Telrovik.DataModels.Controlling.IBL {
     [PermissionHandler(typeof(AuftragsartPermissionHandler))]
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 518u })]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 518u)]
     public class Auftragsart : EntityBase, INotDeletable, IHasKostenart, IHasKostenstelle {
         [Required]
         public string Name { get; set; }

@@ -9,7 +9,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace Telrovik.DataModels.Controlling.IBL {
     [PermissionHandler(typeof(VollzugriffPermissionHandler<Verteilungsart>))]
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 518u })]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 518u)]
     public class Verteilungsart : EntityBase, INotDeletable, IHasKostenart, IHasKostenstelle {
         [Required]
         public string Name { get; set; }

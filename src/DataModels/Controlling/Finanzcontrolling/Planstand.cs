@@ -9,7 +9,7 @@ using System.Data.Entity.SqlServer;
 
 namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 {
-	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 131588u })]
+	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 131588u)]
 	public class Planstand : EntityBase
 	{
 		private const string uniqueKey = "Uniq_Planstand";

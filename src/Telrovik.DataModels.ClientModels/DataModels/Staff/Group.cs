@@ -13,7 +13,7 @@ namespace Telrovik.DataModels.Staff
 {
 
 	[System.Serializable]
-	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 3074 })]
+	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 3074)]
 	[DefaultPermission(CanCreate = true, CanWrite = true)]
 	public class Group : EntityBase, IPrincipal, IParents<Group>, IHasParentsChilds<Group>
 	{

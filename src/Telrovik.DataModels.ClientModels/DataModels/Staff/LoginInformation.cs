@@ -12,7 +12,7 @@ namespace Telrovik.DataModels.Staff
 
 	[Serializable]
 	[Table("LoginInformations")]
-	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 3073 })]
+	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 3073)]
 	[DefaultPermission(CanCreate = true, CanWrite = true)]
 	public class LoginInformation : Minimal
 	{

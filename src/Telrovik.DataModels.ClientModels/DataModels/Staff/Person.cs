@@ -18,7 +18,7 @@ using System.Linq;
 namespace Telrovik.DataModels.Staff
 {
 
-	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 12 })]
+	[RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 12)]
 	[DefaultPermission(CanCreate = true, CanWrite = true)]
 	public class Person : EntityBase, IPrincipal, IComparable, INotDeletable, IKeepsHistory, IValidatableObject
 	{

@@ -15,7 +15,7 @@ namespace Telrovik.DataModels.Controlling.Umlage
     /// <summary>
     /// Basistyp für eine Umlage
     /// </summary>
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 131594u })]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 131594u)]
     [DefaultPermission(CanCreate = true, CanWrite = true)]
     public abstract class Umlage<TQuelle> : Umlage
     {

@@ -24,7 +24,7 @@ namespace Telrovik.DataModels.Controlling.Umlage
     /// Abstrapter Verteilungsschlüssel
     /// </summary>
     [DefaultPermission(CanCreate = true, CanWrite = true)]
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 131594u })]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 131594u)]
     public abstract class Verteilungsschlüssel : EntityBase
     {
 
