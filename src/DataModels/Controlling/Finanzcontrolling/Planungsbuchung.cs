@@ -64,7 +64,7 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 		/// <inheritdoc/>
 		public override IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
 		{
-			if (!StorniertId.HasValue && !(this is IStornobuchung && ((IStornobuchung)this).Storniert != null))
+			if (!StorniertId.HasValue && !(this is IStornobuchung stornobuchung && stornobuchung.Storniert != null))
 			{
 				// Check for restrictions on the supplied entitites
 				if (Kostenstelle != null && Kostenstelle.Planungssperre)

@@ -122,7 +122,7 @@ namespace Telrovik.DataModels.Rechnung
 		{
 			get
 			{
-				return Aufteilungen.Where((Aufteilung a) => !a.IsDeleted);
+				return Aufteilungen.Where(a => !a.IsDeleted);
 			}
 		}
 
@@ -177,12 +177,7 @@ namespace Telrovik.DataModels.Rechnung
 		{
 			get
 			{
-				BinaryFormatter result;
-				if ((result = binaryFormatter) == null)
-				{
-					result = (binaryFormatter = new BinaryFormatter { Binder = new StoredValueBinder() });
-				}
-				return result;
+				return binaryFormatter ?? (binaryFormatter = new BinaryFormatter { Binder = new StoredValueBinder() });
 			}
 		}
 
@@ -194,14 +189,12 @@ namespace Telrovik.DataModels.Rechnung
 			{
 				return null;
 			}
-			object result;
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
 				memoryStream.Write(data, 0, data.Length);
-				memoryStream.Seek(0L, SeekOrigin.Begin);
-				result = BinaryFormatter.Deserialize(memoryStream);
+				memoryStream.Seek(0, SeekOrigin.Begin);
+				return BinaryFormatter.Deserialize(memoryStream);
 			}
-			return result;
 		}
 
 		public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
@@ -246,7 +239,7 @@ namespace Telrovik.DataModels.Rechnung
 			}
 			if (PrüfungId != null && Betrag != null && Aufteilungen != null)
 			{
-				if (Betrag != Aufteilungen.Where((Aufteilung a) => !a.IsDeleted).Sum((Aufteilung a) => a.Betrag))
+				if (Betrag != Aufteilungen.Where(a => !a.IsDeleted).Sum(a => a.Betrag))
 				{
 					yield return new ValidationResult("Der Betrag muss der Summe der Aufteilungsbeträge entsprechen.", new string[] { "Betrag" });
 				}
@@ -255,13 +248,13 @@ namespace Telrovik.DataModels.Rechnung
 			{
 				yield return new ValidationResult("Wenn die Rechnung von einem externen Zahlungsanbieter verarbeitet wird, dürfen keine Skontogrenzen angegeben werden.", new string[] { "Skontogrenzen" });
 			}
-			if (Aufteilungen != null && Aufteilungen.Any((Aufteilung a) => !a.IsDeleted) && string.IsNullOrEmpty(Währung))
+			if (Aufteilungen != null && Aufteilungen.Any(a => !a.IsDeleted) && string.IsNullOrEmpty(Währung))
 			{
 				yield return new ValidationResult("Wenn die Rechnung Aufteilungen hat, müssen Sie eine Währung angeben.", new string[] { "Währung" });
 			}
 			if (Tags != null)
 			{
-				foreach (Tag tag in Tags.Where((Tag t) => !t.Scope.HasFlag(RechnungScope.Rechnung)))
+				foreach (Tag tag in Tags.Where(t => !t.Scope.HasFlag(RechnungScope.Rechnung)))
 				{
 					yield return new ValidationResult(string.Format("Der Tag {0} darf nicht für Rechnungen verwendet werden.", tag), new string[] { "Tags" });
 				}
@@ -319,7 +312,7 @@ namespace Telrovik.DataModels.Rechnung
 				{
 					if (rechnung.ExternerZahlungsdienstleister)
 					{
-						return value == null || (value is string && string.IsNullOrEmpty((string)value)) || value == null;
+						return value == null || (value is string text && string.IsNullOrEmpty(text));
 					}
 					return true;
 				}

@@ -22,22 +22,21 @@ namespace Telrovik.DataModels.Rechnung
                 return;
             }
 
-            int? a = (int?)context.Entry(entity).OriginalValues.GetValue<int?>("PrüfungId");
+            int? originalPrüfungId = context.Entry(entity).OriginalValues.GetValue<int?>("PrüfungId");
             Rechnung rechnung = (Rechnung)entity;
-            int num = context
+            int storedPastPrüfungenCount = context
                 .Set<Rechnung>()
                 .AsNoTracking()
                 .WithId(rechnung.Id)
-                .Select((Rechnung r) => r.PastPrüfungen.Count)
+                .Select(r => r.PastPrüfungen.Count)
                 .DefaultIfEmpty(0)
-                .SingleOrDefault<int>();
+                .SingleOrDefault();
 
-            if (((!a.HasValue ? 0 : (rechnung.PrüfungId.HasValue ? 1 : (rechnung.AnFiBuÜbermittelt ? 1 : 0))) != 0) && rechnung.PrüfungId != a.GetValueOrDefault())
+            if (originalPrüfungId.HasValue && (rechnung.PrüfungId.HasValue || rechnung.AnFiBuÜbermittelt) && rechnung.PrüfungId != originalPrüfungId.Value)
             {
-                ICollection<Prüfung> pastPrüfungen = rechnung.PastPrüfungen;
-                if ((pastPrüfungen?.Count ?? 0) >= num)
+                if ((rechnung.PastPrüfungen?.Count ?? 0) >= storedPastPrüfungenCount)
                 {
-                    Prüfung item = context.Set<Prüfung>().Find(new object[] { a.Value });
+                    Prüfung item = context.Set<Prüfung>().Find(originalPrüfungId.Value);
                     if (rechnung.PastPrüfungen == null)
                     {
                         rechnung.PastPrüfungen = new Collection<Prüfung>
