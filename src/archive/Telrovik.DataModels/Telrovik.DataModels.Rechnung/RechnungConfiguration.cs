@@ -10,23 +10,23 @@ namespace Telrovik.DataModels.Rechnung
         public RechnungConfiguration()
         {
             #region " Rechnung:Skontogrenze - Muss vorhanden sein."
-            this.HasMany<Skontogrenze>(o => o.Skontogrenzen)
+            this.HasMany(o => o.Skontogrenzen)
                 .WithRequired()
-                .HasForeignKey<int>(e => e.RechnungId);
+                .HasForeignKey(e => e.RechnungId);
             #endregion
 
             #region " Rechnung:Tag - Beliebige Anzahl."
-            this.HasMany<Tag>(o => o.Tags)
+            this.HasMany(o => o.Tags)
                 .WithMany();
             #endregion
 
             #region " Rechnung:Aufteilung - Muss vorhanden sein."
-            this.HasMany<Aufteilung>(o => o.Aufteilungen)
+            this.HasMany(o => o.Aufteilungen)
                 .WithRequired(o => o.Rechnung);
             #endregion
 
             #region " Rechnung:Prüfung - Gerne aber nicht nötig."
-            this.HasMany<Prüfung>(o => o.PastPrüfungen)
+            this.HasMany(o => o.PastPrüfungen)
                 .WithMany();
             #endregion
         }

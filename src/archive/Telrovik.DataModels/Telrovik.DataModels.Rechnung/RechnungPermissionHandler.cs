@@ -11,34 +11,34 @@ using static Telrovik.Shared.Functions;
 
 namespace Telrovik.DataModels.Rechnung
 {
-    public class RechnungPermissionHandler : AlwaysEntityPermissionHandler<Telrovik.DataModels.Rechnung.Rechnung>
+    public class RechnungPermissionHandler : AlwaysEntityPermissionHandler<Rechnung>
     {
-        public override bool CanCreate(Staff.Person person)
+        public override bool CanCreate(Person person)
         {
             return false;
         }
 
-        public override Expression<Func<Telrovik.DataModels.Rechnung.Rechnung, bool>> GetPredicate(Staff.Person person)
+        public override Expression<Func<Rechnung, bool>> GetPredicate(Person person)
         {
             return null;
         }
 
-        public override Expression<Func<Telrovik.DataModels.Rechnung.Rechnung, bool>> GetRequiredPredicate(Staff.Person person)
+        public override Expression<Func<Rechnung, bool>> GetRequiredPredicate(Person person)
         {
             return null;
         }
 
-        public static bool IsAnyAufteilungPermissioned(IEnumerable<Telrovik.DataModels.Rechnung.Aufteilung> source, Staff.Person person)
+        public static bool IsAnyAufteilungPermissioned(IEnumerable<Aufteilung> source, Person person)
         {
             return source.Any(a => IsAufteilungPermissioned(a, person));
         }
 
-        public static bool AreAllAufteilungenPermissioned(IEnumerable<Telrovik.DataModels.Rechnung.Aufteilung> source, Staff.Person person)
+        public static bool AreAllAufteilungenPermissioned(IEnumerable<Aufteilung> source, Person person)
         {
             return source.All(a => IsAufteilungPermissioned(a, person));
         }
 
-        public static bool IsAufteilungPermissioned<T>(T aufteilung, Staff.Person person)
+        public static bool IsAufteilungPermissioned<T>(T aufteilung, Person person)
             where T : Base.Minimal, IHasKostenart, IHasKostenstelle, IHasKostenträger, IHasProjekt
         {
             if (PermissionChecker.IsAnyDenied(aufteilung, person))
@@ -65,7 +65,7 @@ namespace Telrovik.DataModels.Rechnung
                     && (aufteilung.Projekt == null || PermissionChecker.IsProjektAllowed(aufteilung, person, false));
         }
 
-        public override bool IsWritable(Telrovik.DataModels.Rechnung.Rechnung entity, Staff.Person person)
+        public override bool IsWritable(Rechnung entity, Person person)
         {
             if (entity.RejectedAt != null || entity.RejectedById != null)
             {

@@ -9,13 +9,13 @@ namespace Telrovik.DataModels.Rechnung
         public RechnungsprüfungsergebnisConfiguration()
         {
             #region " Rechnungsprüfungsergebnis:Rechnung - Muss vorhanden sein."
-            this.HasRequired<Rechnung>(e => e.Rechnung)
+            this.HasRequired(e => e.Rechnung)
                 .WithMany(e => e.Ergebnisse)
-                .HasForeignKey<int>(e => e.RechnungId);
+                .HasForeignKey(e => e.RechnungId);
             #endregion
 
             #region " Rechnungsprüfungsergebnis:Rechnungsprüfung - Muss vorhanden sein."
-            this.HasRequired<Rechnungsprüfung>(e => e.Rechnungsprüfung)
+            this.HasRequired(e => e.Rechnungsprüfung)
                 .WithMany()
                 .WillCascadeOnDelete(false);
             #endregion

@@ -8,7 +8,7 @@ namespace Telrovik.DataModels.Rechnung
     {
         public StartbeziehungConfiguration()
         {
-            this.HasRequired<Prüfung>(e => e.Target)
+            this.HasRequired(e => e.Target)
                 .WithMany()
                 .WillCascadeOnDelete(false);
         }
