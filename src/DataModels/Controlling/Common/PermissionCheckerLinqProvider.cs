@@ -147,9 +147,8 @@ namespace Telrovik.DataModels.Controlling.Common
 					&& (acl.Persons.Any(x => x.PrincipalId == personIdPlaceholder)
 					|| acl.Groups.Any(g => g.Intermediates.Any(x => x.PersonId == personIdPlaceholder)));
 			}
-			var input2 = input.Property(nameof(IAccessListControlled.AccessControlList));
-			var result = new ParameterReplacerVisitor(checkExpr.Parameters.Single(), input2).Visit(checkExpr.Body);
-			return result;
+			var accessControlList = input.Property(nameof(IAccessListControlled.AccessControlList));
+			return new ParameterReplacerVisitor(checkExpr.Parameters.Single(), accessControlList).Visit(checkExpr.Body);
 		}
 
 		/// <summary>
@@ -236,9 +235,8 @@ namespace Telrovik.DataModels.Controlling.Common
 			Expression<Func<AccessControlList?, bool>> checkExpr = acl => acl != null
 			&& (acl.Persons.Any(x => x.PrincipalId == personIdPlaceholder && (x.ExtendedPermissions & permission) == permission)
 			|| acl.Groups.Any(g => g.Intermediates.Any(i => i.PersonId == personIdPlaceholder && (i.ExtendedPermissions & permission) == permission)));
-			var input2 = input.Property(nameof(IAccessListControlled.AccessControlList));
-			var result = new ParameterReplacerVisitor(checkExpr.Parameters.Single(), input2).Visit(checkExpr.Body);
-			return result;
+			var accessControlList = input.Property(nameof(IAccessListControlled.AccessControlList));
+			return new ParameterReplacerVisitor(checkExpr.Parameters.Single(), accessControlList).Visit(checkExpr.Body);
 		}
 
 		/// <summary>
@@ -314,8 +312,7 @@ namespace Telrovik.DataModels.Controlling.Common
 		{
 			Expression<Func<IResponsible, bool>> isResponsibleExpr = obj => obj.VerantwortlicherId == personIdPlaceholder
 				|| (obj.StellvertreterId != null && obj.StellvertreterId == personIdPlaceholder);
-			var result = new ParameterReplacerVisitor(isResponsibleExpr.Parameters.Single(), input).Visit(isResponsibleExpr.Body);
-			return result;
+			return new ParameterReplacerVisitor(isResponsibleExpr.Parameters.Single(), input).Visit(isResponsibleExpr.Body);
 		}
 
 		/// <summary>
@@ -325,9 +322,8 @@ namespace Telrovik.DataModels.Controlling.Common
 		{
 			Expression<Func<AccessControlList?, bool>> checkExpr = acl => acl != null
 				&& acl.Persons.Any(x => x.PrincipalId == personIdPlaceholder && x.Permission == PermissionAccess.Deny);
-			var input2 = input.Property(nameof(IAccessListControlled.AccessControlList));
-			var result = new ParameterReplacerVisitor(checkExpr.Parameters.Single(), input2).Visit(checkExpr.Body);
-			return result;
+			var accessControlList = input.Property(nameof(IAccessListControlled.AccessControlList));
+			return new ParameterReplacerVisitor(checkExpr.Parameters.Single(), accessControlList).Visit(checkExpr.Body);
 		}
 
 		/// <summary>
