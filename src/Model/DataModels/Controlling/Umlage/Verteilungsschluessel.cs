@@ -8,7 +8,7 @@ using Telrovik.DataModels.Permission;
 namespace Telrovik.DataModels.Controlling.Umlage
 {
     /// <summary>
-    /// Abstrapter Verteilungsschlüssel
+    /// Abstrakter Verteilungsschlüssel
     /// </summary>
     public abstract class Verteilungsschlüssel<TSchlüssel, TBaseObject> : Verteilungsschlüssel where TSchlüssel : Schlüsselwert<TBaseObject>
                                                                                     where TBaseObject : BusinessBaseObject, IBusinessBaseBebuchbar
@@ -21,7 +21,7 @@ namespace Telrovik.DataModels.Controlling.Umlage
     }
 
     /// <summary>
-    /// Abstrapter Verteilungsschlüssel
+    /// Abstrakter Verteilungsschlüssel
     /// </summary>
     [DefaultPermission(CanCreate = true, CanWrite = true)]
     [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 131594u)]
