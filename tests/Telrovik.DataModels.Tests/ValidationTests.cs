@@ -28,6 +28,12 @@ namespace Telrovik.DataModels.Tests
         private static Rechnung.Rechnung NeueRechnung(bool netto = false)
             => new Rechnung.Rechnung { Sequenznummer = "R-1", IsNetto = netto };
 
+        private class AufteilungMitBelegen : Aufteilung
+        {
+            [RequiredForWorkflow("Kostenart")]
+            public List<Person> Belege { get; set; }
+        }
+
         public static IEnumerable<object[]> EntitiesWithAMistake()
         {
             object[] Case(object entity, string member) => new[] { entity, member };
@@ -114,6 +120,7 @@ namespace Telrovik.DataModels.Tests
             var members = Fixtures.Validate(rechnung).SelectMany(r => r.MemberNames).ToList();
             Assert.Equal(new[] { "IdentNr", "Name", "Rechnungsnummer", "Rechnungsdatum", "Verantwortlicher", "VerantwortlicherId", "Betrag", "Währung", "IBAN", "Zahlungsfrist", "Aufteilungen" }, members);
             Assert.Contains("Kostenart", Fixtures.Validate(aufteilung).SelectMany(r => r.MemberNames));
+            Assert.Contains("Kostenart", Fixtures.Validate(new AufteilungMitBelegen { Rechnung = rechnung, Belege = new List<Person>() }).SelectMany(r => r.MemberNames));
             aufteilung.KostenartId = 1;
             aufteilung.Kostenstelle = new Kostenstelle();
             aufteilung.SteuerschlüsselId = 1;

@@ -63,7 +63,7 @@ namespace Telrovik.DataModels.Rechnung
                 {
                     foreach (var groupProperty in validationContext.ObjectType.GetProperties().Where(p => p.GetCustomAttribute<RequiredForWorkflowAttribute>()?.groupName == groupName))
                     {
-                        if (new RequiredAttribute().GetValidationResult(groupProperty.GetValue(validationContext.ObjectInstance), validationContext) == ValidationResult.Success)
+                        if (groupProperty.GetCustomAttribute<RequiredForWorkflowAttribute>().IsValidWhenInWorkflow(groupProperty.GetValue(validationContext.ObjectInstance), rechnung))
                         {
                             return ValidationResult.Success;
                         }
