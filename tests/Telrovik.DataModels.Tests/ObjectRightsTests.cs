@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Common;
@@ -103,6 +104,10 @@ namespace Telrovik.DataModels.Tests
             Assert.Null(handler.CanEditACL(projekt, person, Fixtures.Acl(Fixtures.Entry(person, PermissionAccess.Write))));
             Assert.Null(handler.CanEditACL(projekt, person, Fixtures.Acl()));
             Assert.True(handler.CanEditACL(new Projekt { AccessControlList = Fixtures.Acl() }, person, Fixtures.Acl()));
+
+            var gespeichert = Fixtures.Entry(person);
+            (gespeichert.Id, gespeichert.AccessControlListId) = (7, 3);
+            Assert.Contains(Fixtures.Entry(person), new HashSet<AccessListPerson> { gespeichert });
         }
     }
 }

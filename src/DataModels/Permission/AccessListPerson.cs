@@ -66,11 +66,9 @@ namespace Telrovik.DataModels.Permission
 		public override int GetHashCode()
 		{
 			var hashCode = -17535363;
-			hashCode = hashCode * -1521134295 + base.GetHashCode();
 			hashCode = hashCode * -1521134295 + PrincipalId.GetHashCode();
-			hashCode = hashCode * -1521134295 + AccessControlListId.GetHashCode();
-			hashCode = hashCode * -1521134295 + EqualityComparer<AccessControlList>.Default.GetHashCode(AccessControlList);
 			hashCode = hashCode * -1521134295 + Permission.GetHashCode();
+			hashCode = hashCode * -1521134295 + ExtendedPermissions.GetHashCode();
 			hashCode = hashCode * -1521134295 + DeniedExtendedPermissions.GetHashCode();
 			return hashCode;
 		}
