@@ -50,7 +50,10 @@ namespace Telrovik.DataModels.Tests
             var person = Fixtures.Person(1);
 
             Assert.False(person.SatisfiesFunction(FinanzcontrollingFunctions.Ist));
+            Assert.Empty(new Person().ActualFunctionAllocations);
             person.Groups = new List<Group> { group };
+            Assert.Single(person.ActualFunctionAllocations);
+            Assert.Empty(new Group { AllParents = new List<Group> { group } }.ImplicitFunctionAllocations);
             Assert.True(group.SatisfiesFunction(FinanzcontrollingFunctions.Ist));
             Assert.True(person.SatisfiesFunction(FinanzcontrollingFunctions.Ist));
             Assert.False(person.SatisfiesFunction(FinanzcontrollingFunctions.Plan));

@@ -49,7 +49,7 @@ namespace Telrovik.DataModels.Staff
 		public virtual ICollection<GroupFunctionAllocation> FunctionAllocations { get; set; }
 
 		public IEnumerable<GroupFunctionAllocation> ImplicitFunctionAllocations
-			=> AllParents.SelectMany(g => g.FunctionAllocations);
+			=> AllParents.SelectMany(g => g.FunctionAllocations ?? new GroupFunctionAllocation[] { });
 
 		public IEnumerable<Function> AllowedFunctions
 			=> FunctionAllocations?.Select(i => new Function((uint)i.Number)) ?? new Function[] { };

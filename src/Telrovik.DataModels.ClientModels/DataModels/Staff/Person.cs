@@ -132,7 +132,7 @@ namespace Telrovik.DataModels.Staff
 		{
 			get
 			{
-				foreach (var i in FunctionAllocations)
+				foreach (var i in FunctionAllocations ?? new PersonFunctionAllocation[] {})
 					yield return i;
 				foreach (var i in ImplicitFunctionAllocations)
 					yield return i;
@@ -146,7 +146,7 @@ namespace Telrovik.DataModels.Staff
 				if (ActualGroups == null)
 					yield break;
 				foreach (var group in ActualGroups)
-					foreach (var i in group.FunctionAllocations)
+					foreach (var i in group.FunctionAllocations ?? new GroupFunctionAllocation[] {})
 						yield return i;
 			}
 		}
