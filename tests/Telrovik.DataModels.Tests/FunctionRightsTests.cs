@@ -85,6 +85,8 @@ namespace Telrovik.DataModels.Tests
             Assert.Throws<ArgumentException>(() => person.RemoveAllowedFunction(Administration));
             Assert.Throws<ArgumentException>(() => group.AddAllowedFunction(Personalverwaltung));
             Assert.Throws<ArgumentException>(() => group.RemoveAllowedFunction(Administration));
+            Assert.Throws<ArgumentException>(() => new Person().RemoveAllowedFunction(Administration));
+            Assert.Throws<ArgumentException>(() => new Group { Name = "Neu" }.RemoveAllowedFunction(Administration));
         }
 
         [Fact]

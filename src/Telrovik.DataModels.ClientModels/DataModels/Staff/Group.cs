@@ -80,7 +80,7 @@ namespace Telrovik.DataModels.Staff
 
 		public void RemoveAllowedFunction(Function function)
 		{
-			if (FunctionAllocations?.Any(e => e.Number == function.Value) == false)
+			if (FunctionAllocations?.Any(e => e.Number == function.Value) != true)
 				throw new System.ArgumentException("Function not present.", nameof(function));
 			var existing = FunctionAllocations.First(e => e.Number == function.Value);
 			FunctionAllocations.Remove(existing);

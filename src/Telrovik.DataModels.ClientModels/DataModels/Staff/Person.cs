@@ -169,7 +169,7 @@ namespace Telrovik.DataModels.Staff
 
 		public void RemoveAllowedFunction(Function function)
 		{
-			if (FunctionAllocations.All(e => e.Number != function.Value))
+			if (FunctionAllocations?.All(e => e.Number != function.Value) != false)
 				throw new System.ArgumentException("Function not present.", nameof(function));
 			var existing = FunctionAllocations.Single(e => e.Number == function.Value);
 			FunctionAllocations.Remove(existing);
