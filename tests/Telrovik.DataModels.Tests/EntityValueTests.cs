@@ -131,6 +131,12 @@ namespace Telrovik.DataModels.Tests
             Assert.Equal((new DateTime(2024, 1, 1), new DateTime(2026, 6, 30)), (cluster.Projektbeginn.Value, cluster.Projektende.Value));
             Assert.Equal(new[] { erika, anna }, leitung.ActualPersons);
             Assert.Equal(new[] { team, leitung }, anna.ActualGroups);
+
+            var neu = new Group { Name = "Neu" };
+            leitung.AllChildren.Add(neu);
+            anna.Groups.Add(neu);
+            Assert.Equal(new[] { erika, anna }, leitung.ActualPersons);
+            Assert.Equal(new[] { team, neu, leitung }, anna.ActualGroups);
         }
     }
 }

@@ -54,6 +54,7 @@ namespace Telrovik.DataModels.Tests
             person.Groups = new List<Group> { group };
             Assert.Single(person.ActualFunctionAllocations);
             Assert.Empty(new Group { AllParents = new List<Group> { group } }.ImplicitFunctionAllocations);
+            Assert.Empty(parent.ImplicitFunctionAllocations);
             Assert.True(group.SatisfiesFunction(FinanzcontrollingFunctions.Ist));
             Assert.True(person.SatisfiesFunction(FinanzcontrollingFunctions.Ist));
             Assert.False(person.SatisfiesFunction(FinanzcontrollingFunctions.Plan));

@@ -32,7 +32,7 @@ namespace Telrovik.DataModels.Staff
 		public virtual ICollection<Person> Persons { get; set; }
 
 		public IEnumerable<Person> ActualPersons
-			=> Persons?.With(AllChildren?.SelectMany(g => g.Persons)).Where(p => !p.DeletedAt.HasValue);
+			=> Persons?.With(AllChildren?.SelectMany(g => g.Persons ?? new Person[] { })).Where(p => !p.DeletedAt.HasValue);
 
 		#endregion
 
@@ -49,7 +49,7 @@ namespace Telrovik.DataModels.Staff
 		public virtual ICollection<GroupFunctionAllocation> FunctionAllocations { get; set; }
 
 		public IEnumerable<GroupFunctionAllocation> ImplicitFunctionAllocations
-			=> AllParents.SelectMany(g => g.FunctionAllocations ?? new GroupFunctionAllocation[] { });
+			=> AllParents?.SelectMany(g => g.FunctionAllocations ?? new GroupFunctionAllocation[] { }) ?? new GroupFunctionAllocation[] { };
 
 		public IEnumerable<Function> AllowedFunctions
 			=> FunctionAllocations?.Select(i => new Function((uint)i.Number)) ?? new Function[] { };

@@ -76,7 +76,7 @@ namespace Telrovik.DataModels.Staff
 		public virtual ICollection<Group> Groups { get; set; }
 
 		public IEnumerable<Group> ActualGroups
-			=> Groups.With(Groups?.SelectMany(g => g.AllParents));
+			=> Groups.With(Groups?.SelectMany(g => g.AllParents ?? new Group[] {}));
 
 		#endregion
 
